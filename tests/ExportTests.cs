@@ -1,0 +1,89 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Xml.Linq;
+using System.Xml.XPath;
+using Xunit;
+
+namespace SPTOMXFExport.Tests
+{
+	// Each test starts the program under mono as a user does and drives its dialog with xdotool,
+	// so the tests need a display (xvfb-run) and run one after another in this one class.
+	public class ExportTests : IDisposable
+	{
+		string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+		Process process;
+
+		public void Dispose()
+		{
+			if (process != null && !process.HasExited)
+			{
+				process.Kill();
+			}
+			Directory.Delete(folder, true);
+		}
+
+		static string Xdotool(string arguments)
+		{
+			Process process = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+			Assert.True(process.WaitForExit(30000), "xdotool " + arguments);
+			return process.StandardOutput.ReadLine();
+		}
+
+		// Starts the program in its own folder with the input file and the given arguments, and
+		// presses OK after typing the job and batch names into the dialog.
+		void StartAndPressOK(string input, string arguments)
+		{
+			File.WriteAllText(Path.Combine(folder, "in.txt"), input);
+			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SPTOMXFExport.exe");
+			process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = folder });
+			string window = Xdotool("search --sync --onlyvisible --pid " + process.Id + " --name \"^Export To MXF$\"");
+			Xdotool("windowfocus --sync " + window);
+			Xdotool("type --delay 20 \"Job One\"");
+			Xdotool("key Tab");
+			Xdotool("type --delay 20 \"Batch A\"");
+			Xdotool("key Tab Return");
+		}
+
+		XDocument Export(string input, out string console)
+		{
+			StartAndPressOK(input, "in.txt out.mxf");
+			Assert.True(process.WaitForExit(30000), "the dialog did not close");
+			console = process.StandardOutput.ReadToEnd();
+			return XDocument.Load(Path.Combine(folder, "out.mxf"));
+		}
+
+		static string Value(XDocument doc, string path)
+		{
+			return (string)doc.XPathEvaluate("string(" + path + ")");
+		}
+
+		[Fact]
+		public void ExportWritesWhatTheInputAndTheDialogSay()
+		{
+			string console;
+			XDocument doc = Export(
+				"BEGIN_ROOF\n(0, 0, 2.5)\n(6, 0, 2.5)\n(3, 4, 4)\nEND_ROOF\n" +
+				"BEGIN_WALL\nwidth: 0.2\nXAxis: (0, 1, 0)\nYAxis: (-1, 0, 0)\nZAxis: (0, 0, 1)\nOrigin: (5, 1, 0)\n" +
+				"BEGIN_FRONT_FACE\nZ: 0\nIndexes: (0, 1, 3, 2)\n(0, 0)\n(6, 0)\n(0, 2.5)\n(6, 2.5)\nEND_FRONT_FACE\n" +
+				"BEGIN_DOOR\nwidth: 0.9\nheight: 2.1\nprofile: Rectangular\nOrigin: (1, 0, 0)\nEND_DOOR\n" +
+				"BEGIN_WINDOW\nwidth: 1.2\nheight: 1\nprofile: arched\nOrigin: (3.5, 0, 1)\nEND_WINDOW\nEND_WALL\n", out console);
+
+			Assert.Equal("Batch A", Value(doc, "/MXF/@BatchName"));
+			Assert.Equal("Job One", Value(doc, "/MXF/Building/@JobName"));
+			Assert.Equal("Job One", Value(doc, "/MXF/Building/@Name"));
+			Assert.Equal("4", Value(doc, "/MXF/Building/Roof/Point[3]/@Y"));
+			Assert.Equal("5", Value(doc, "/MXF/Building/BuildingWall/Position/Origin/@X"));
+			Assert.Equal("-1", Value(doc, "/MXF/Building/BuildingWall/Position/YAxis/@X"));
+			Assert.Equal("0.2", Value(doc, "/MXF/Wall/Skin/@Thickness"));
+			Assert.Equal("3", Value(doc, "/MXF/Wall/Skin/FrontFace/@UpperStart"));
+			Assert.Equal("2.5", Value(doc, "/MXF/Wall/Skin/FrontFace/Point[4]/@Y"));
+			Assert.Equal("0.9", Value(doc, "/MXF/Door[1]/@Width"));
+			Assert.Equal("Arched", Value(doc, "/MXF/Window[1]/@Profile"));
+			int door = int.Parse(Value(doc, "/MXF/Wall/DoorInsert/@Door"));
+			int position = int.Parse(Value(doc, "/MXF/Wall/DoorInsert/@Position"));
+			Assert.Equal("2.1", Value(doc, "/MXF/Door[" + (door + 1) + "]/@Height"));
+			Assert.Equal("1", Value(doc, "/MXF/Position[" + (position + 1) + "]/Origin/@X"));
+		}
+	}
+}
