@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using Xunit;
@@ -25,9 +26,14 @@ namespace SPTOMXFExport.Tests
 
 		static string Xdotool(string arguments)
 		{
-			Process process = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true });
-			Assert.True(process.WaitForExit(30000), "xdotool " + arguments);
-			return process.StandardOutput.ReadLine();
+			Process xdotool = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+			bool exited = xdotool.WaitForExit(30000);
+			if (!exited)
+			{
+				xdotool.Kill();
+			}
+			Assert.True(exited, "xdotool " + arguments);
+			return xdotool.StandardOutput.ReadLine();
 		}
 
 		// Starts the program in its own folder with the input file and the given arguments, and
@@ -84,6 +90,59 @@ namespace SPTOMXFExport.Tests
 			int position = int.Parse(Value(doc, "/MXF/Wall/DoorInsert/@Position"));
 			Assert.Equal("2.1", Value(doc, "/MXF/Door[" + (door + 1) + "]/@Height"));
 			Assert.Equal("1", Value(doc, "/MXF/Position[" + (position + 1) + "]/Origin/@X"));
+		}
+
+		[Fact]
+		public void WrongArgumentCountWarnsAndWritesNothing()
+		{
+			StartAndPressOK("BEGIN_ROOF\n(0, 0, 0)\nEND_ROOF\n", "in.txt");
+			Assert.NotNull(Xdotool("search --sync --onlyvisible --pid " + process.Id + " --name \"^ERROR$\""));
+			Assert.Equal(new[] { Path.Combine(folder, "in.txt") }, Directory.GetFiles(folder));
+		}
+
+		[Fact]
+		public void BadProfileGoesToTheConsoleAndTheExportGoesOn()
+		{
+			string console;
+			XDocument doc = Export("BEGIN_WALL\nBEGIN_DOOR\nprofile: nonsense\nwidth: 0.9\nEND_DOOR\nBEGIN_WINDOW\nprofile: Arched\nEND_WINDOW\nEND_WALL\n", out console);
+
+			Assert.Contains("MXFException", console);
+			Assert.Contains("nonsense", console);
+			Assert.Equal("0.9", Value(doc, "/MXF/Door/@Width"));
+			Assert.Null(doc.Root.Element("Door").Attribute("Profile"));
+			Assert.Equal("Arched", Value(doc, "/MXF/Window/@Profile"));
+		}
+
+		[Fact]
+		public void InputRules()
+		{
+			string console;
+			XDocument doc = Export(
+				"BEGIN_ROOF\n(1, 2)\n(1, 2, 3)\nEND_ROOF\n" +
+				"  BEGIN_WALL\n    width : 0.3\n" +
+				"BEGIN_FRONT_FACE\n  Indexes: (0, 1, 2, 3)\nIndexes: (7, 8, 9)\n(1, 2, 3)\n(4, 5)\nEND_FRONT_FACE\n" +
+				"BEGIN_BACK_FACE\nZ: 0.3\nIndexes: (4, 5, 6, 7)\n(6, 7)\nEND_BACK_FACE\n" +
+				"BEGIN_DOOR\nEND_DOOR\nEND_WALL\n" +
+				"BEGIN_WALL\nwidth: 0.1\nEND_WALL\n", out console);
+
+			// A roof point needs three coordinates and a face point two.
+			Assert.Equal("3", Value(doc, "/MXF/Building/Roof/Point/@Z"));
+			Assert.Equal(1, doc.XPathSelectElements("/MXF/Building/Roof/Point").Count());
+			Assert.Equal("4", Value(doc, "/MXF/Wall[1]/Skin/FrontFace/Point/@X"));
+			Assert.Equal(1, doc.XPathSelectElements("/MXF/Wall[1]/Skin/FrontFace/Point").Count());
+			// Indexes with three values leave the face's indexes as they were.
+			Assert.Equal("0", Value(doc, "/MXF/Wall[1]/Skin/FrontFace/@LowerStart"));
+			Assert.Equal("3", Value(doc, "/MXF/Wall[1]/Skin/FrontFace/@UpperEnd"));
+			// The back face's values go to the back face only.
+			Assert.Equal("0.3", Value(doc, "/MXF/Wall[1]/Skin/BackFace/@Z"));
+			Assert.Equal("7", Value(doc, "/MXF/Wall[1]/Skin/BackFace/@UpperEnd"));
+			Assert.Equal("6", Value(doc, "/MXF/Wall[1]/Skin/BackFace/Point/@X"));
+			Assert.Null(doc.XPathSelectElement("/MXF/Wall[1]/Skin/FrontFace").Attribute("Z"));
+			// A door block with no keys still adds an insert.
+			Assert.Equal(1, doc.XPathSelectElements("/MXF/Wall[1]/DoorInsert").Count());
+			// Every wall gets the same type, and its skin the wall's width.
+			Assert.Equal(new[] { "External Load Bearing", "External Load Bearing" }, doc.XPathSelectElements("/MXF/Wall").Select(wall => (string)wall.Attribute("Type")));
+			Assert.Equal(new[] { "0.3", "0.1" }, doc.XPathSelectElements("/MXF/Wall/Skin").Select(skin => (string)skin.Attribute("Thickness")));
 		}
 	}
 }
