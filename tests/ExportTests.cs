@@ -126,10 +126,8 @@ namespace SPTOMXFExport.Tests
 				"BEGIN_WALL\nwidth: 0.1\nEND_WALL\n", out console);
 
 			// A roof point needs three coordinates and a face point two.
-			Assert.Equal("3", Value(doc, "/MXF/Building/Roof/Point/@Z"));
-			Assert.Equal(1, doc.XPathSelectElements("/MXF/Building/Roof/Point").Count());
-			Assert.Equal("4", Value(doc, "/MXF/Wall[1]/Skin/FrontFace/Point/@X"));
-			Assert.Equal(1, doc.XPathSelectElements("/MXF/Wall[1]/Skin/FrontFace/Point").Count());
+			Assert.Equal("3", (string)Assert.Single(doc.XPathSelectElements("/MXF/Building/Roof/Point")).Attribute("Z"));
+			Assert.Equal("4", (string)Assert.Single(doc.XPathSelectElements("/MXF/Wall[1]/Skin/FrontFace/Point")).Attribute("X"));
 			// Indexes with three values leave the face's indexes as they were.
 			Assert.Equal("0", Value(doc, "/MXF/Wall[1]/Skin/FrontFace/@LowerStart"));
 			Assert.Equal("3", Value(doc, "/MXF/Wall[1]/Skin/FrontFace/@UpperEnd"));
@@ -139,7 +137,7 @@ namespace SPTOMXFExport.Tests
 			Assert.Equal("6", Value(doc, "/MXF/Wall[1]/Skin/BackFace/Point/@X"));
 			Assert.Null(doc.XPathSelectElement("/MXF/Wall[1]/Skin/FrontFace").Attribute("Z"));
 			// A door block with no keys still adds an insert.
-			Assert.Equal(1, doc.XPathSelectElements("/MXF/Wall[1]/DoorInsert").Count());
+			Assert.Single(doc.XPathSelectElements("/MXF/Wall[1]/DoorInsert"));
 			// Every wall gets the same type, and its skin the wall's width.
 			Assert.Equal(new[] { "External Load Bearing", "External Load Bearing" }, doc.XPathSelectElements("/MXF/Wall").Select(wall => (string)wall.Attribute("Type")));
 			Assert.Equal(new[] { "0.3", "0.1" }, doc.XPathSelectElements("/MXF/Wall/Skin").Select(skin => (string)skin.Attribute("Thickness")));
