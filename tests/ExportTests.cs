@@ -67,13 +67,12 @@ namespace SPTOMXFExport.Tests
 		[Fact]
 		public void ExportWritesWhatTheInputAndTheDialogSay()
 		{
-			string console;
 			XDocument doc = Export(
 				"BEGIN_ROOF\n(0, 0, 2.5)\n(6, 0, 2.5)\n(3, 4, 4)\nEND_ROOF\n" +
 				"BEGIN_WALL\nwidth: 0.2\nXAxis: (0, 1, 0)\nYAxis: (-1, 0, 0)\nZAxis: (0, 0, 1)\nOrigin: (5, 1, 0)\n" +
 				"BEGIN_FRONT_FACE\nZ: 0\nIndexes: (0, 1, 3, 2)\n(0, 0)\n(6, 0)\n(0, 2.5)\n(6, 2.5)\nEND_FRONT_FACE\n" +
 				"BEGIN_DOOR\nwidth: 0.9\nheight: 2.1\nprofile: Rectangular\nOrigin: (1, 0, 0)\nEND_DOOR\n" +
-				"BEGIN_WINDOW\nwidth: 1.2\nheight: 1\nprofile: arched\nOrigin: (3.5, 0, 1)\nEND_WINDOW\nEND_WALL\n", out console);
+				"BEGIN_WINDOW\nwidth: 1.2\nheight: 1\nprofile: arched\nOrigin: (3.5, 0, 1)\nEND_WINDOW\nEND_WALL\n", out _);
 
 			Assert.Equal("Batch A", Value(doc, "/MXF/@BatchName"));
 			Assert.Equal("Job One", Value(doc, "/MXF/Building/@JobName"));
@@ -116,14 +115,13 @@ namespace SPTOMXFExport.Tests
 		[Fact]
 		public void InputRules()
 		{
-			string console;
 			XDocument doc = Export(
 				"BEGIN_ROOF\n(1, 2)\n(1, 2, 3)\nEND_ROOF\n" +
 				"  BEGIN_WALL\n    width : 0.3\n" +
 				"BEGIN_FRONT_FACE\n  Indexes: (0, 1, 2, 3)\nIndexes: (7, 8, 9)\n(1, 2, 3)\n(4, 5)\nEND_FRONT_FACE\n" +
 				"BEGIN_BACK_FACE\nZ: 0.3\nIndexes: (4, 5, 6, 7)\n(6, 7)\nEND_BACK_FACE\n" +
 				"BEGIN_DOOR\nEND_DOOR\nEND_WALL\n" +
-				"BEGIN_WALL\nwidth: 0.1\nEND_WALL\n", out console);
+				"BEGIN_WALL\nwidth: 0.1\nEND_WALL\n", out _);
 
 			// A roof point needs three coordinates and a face point two.
 			Assert.Equal("3", (string)Assert.Single(doc.XPathSelectElements("/MXF/Building/Roof/Point")).Attribute("Z"));
