@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -54,7 +55,7 @@ namespace SPTOMXFExport
             // Input is read line by line. Each BEGIN_ block must be closed by its matching END_
             // marker before end of file, because the inner loops read on without checking
             // EndOfStream.
-            System.IO.StreamReader sr = new System.IO.StreamReader(args[1]);
+            System.IO.StreamReader sr = new System.IO.StreamReader(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(args[1])));
             while (!sr.EndOfStream)
             {
                 //INIT
@@ -67,14 +68,13 @@ namespace SPTOMXFExport
                 {
                     Surface surface = building.Roofs.CreateItem();
                     surface.VerticalOffset = 0.0f;
-                    // Lines inside a roof block must not be empty, since their first character is
-                    // indexed. Lines that do not start with '(' are skipped, including END_ROOF,
-                    // which ends the loop.
+                    // Lines that do not start with '(' are skipped, including empty lines and
+                    // END_ROOF, which ends the loop.
                     while (str != "END_ROOF")
                     {
                         str = sr.ReadLine();
                         str = str.Trim();
-                        if (str[0] == '(')
+                        if (str.StartsWith("("))
                         {
                             // Spaces and both parentheses are removed before splitting, so "(1.5,
                             // 2, 3)" becomes "1.5,2,3" and splits into three coordinates.
@@ -85,10 +85,10 @@ namespace SPTOMXFExport
                             // A point with other than three coordinates is dropped without notice.
                             if (strings.Length == 3)
                             {
-                                // float.Parse uses the current culture's number format.
-                                float x = float.Parse(strings[0]);
-                                float y = float.Parse(strings[1]);
-                                float z = float.Parse(strings[2]);
+                                // Numbers are read with a decimal point, whatever the machine's locale.
+                                float x = float.Parse(strings[0], CultureInfo.InvariantCulture);
+                                float y = float.Parse(strings[1], CultureInfo.InvariantCulture);
+                                float z = float.Parse(strings[2], CultureInfo.InvariantCulture);
                                 surface.Polygon.AddItem(new Point3d(x, y, z));
                             }
                         }
@@ -126,8 +126,8 @@ namespace SPTOMXFExport
                             {
                                 // With one skin, the skin thickness and the overall wall thickness
                                 // are the same value.
-                                buildingWall.WallRef.OverallThickness = float.Parse(strings[1]);
-                                skin.Thickness = float.Parse(strings[1]);
+                                buildingWall.WallRef.OverallThickness = float.Parse(strings[1], CultureInfo.InvariantCulture);
+                                skin.Thickness = float.Parse(strings[1], CultureInfo.InvariantCulture);
                             }
                             // Axis and origin values use the same "(x, y, z)" form as roof points.
                             // A value without exactly three parts leaves that axis unchanged.
@@ -139,9 +139,9 @@ namespace SPTOMXFExport
                                 String[] pts = strings[1].Split(',');
                                 if (pts.Length == 3)
                                 {
-                                    float x = float.Parse(pts[0]);
-                                    float y = float.Parse(pts[1]);
-                                    float z = float.Parse(pts[2]);
+                                    float x = float.Parse(pts[0], CultureInfo.InvariantCulture);
+                                    float y = float.Parse(pts[1], CultureInfo.InvariantCulture);
+                                    float z = float.Parse(pts[2], CultureInfo.InvariantCulture);
                                     buildingWall.Position.XAxis = new Point3d(x, y, z);
                                 }
                             }
@@ -153,9 +153,9 @@ namespace SPTOMXFExport
                                 String[] pts = strings[1].Split(',');
                                 if (pts.Length == 3)
                                 {
-                                    float x = float.Parse(pts[0]);
-                                    float y = float.Parse(pts[1]);
-                                    float z = float.Parse(pts[2]);
+                                    float x = float.Parse(pts[0], CultureInfo.InvariantCulture);
+                                    float y = float.Parse(pts[1], CultureInfo.InvariantCulture);
+                                    float z = float.Parse(pts[2], CultureInfo.InvariantCulture);
                                     buildingWall.Position.YAxis = new Point3d(x, y, z);
                                 }
                             }
@@ -167,9 +167,9 @@ namespace SPTOMXFExport
                                 String[] pts = strings[1].Split(',');
                                 if (pts.Length == 3)
                                 {
-                                    float x = float.Parse(pts[0]);
-                                    float y = float.Parse(pts[1]);
-                                    float z = float.Parse(pts[2]);
+                                    float x = float.Parse(pts[0], CultureInfo.InvariantCulture);
+                                    float y = float.Parse(pts[1], CultureInfo.InvariantCulture);
+                                    float z = float.Parse(pts[2], CultureInfo.InvariantCulture);
                                     buildingWall.Position.ZAxis = new Point3d(x, y, z);
                                 }
                             }
@@ -181,9 +181,9 @@ namespace SPTOMXFExport
                                 String[] pts = strings[1].Split(',');
                                 if (pts.Length == 3)
                                 {
-                                    float x = float.Parse(pts[0]);
-                                    float y = float.Parse(pts[1]);
-                                    float z = float.Parse(pts[2]);
+                                    float x = float.Parse(pts[0], CultureInfo.InvariantCulture);
+                                    float y = float.Parse(pts[1], CultureInfo.InvariantCulture);
+                                    float z = float.Parse(pts[2], CultureInfo.InvariantCulture);
                                     buildingWall.Position.Origin = new Point3d(x, y, z);
                                 }
                             }
@@ -196,9 +196,8 @@ namespace SPTOMXFExport
                                 str = sr.ReadLine();
                                 str = str.Trim();
                                 // Inside a face, lines starting with '(' are 2D polygon points,
-                                // such as "(0, 2.4)". Any other line is read as "key: value", and
-                                // lines must not be empty.
-                                if (str[0] == '(')
+                                // such as "(0, 2.4)". Any other line is read as "key: value".
+                                if (str.StartsWith("("))
                                 {
                                     str = str.Replace(" ", "");
                                     str = str.Replace("(", "");
@@ -206,8 +205,8 @@ namespace SPTOMXFExport
                                     String[] pts = str.Split(',');
                                     if (pts.Length == 2)
                                     {
-                                        float x = float.Parse(pts[0]);
-                                        float y = float.Parse(pts[1]);
+                                        float x = float.Parse(pts[0], CultureInfo.InvariantCulture);
+                                        float y = float.Parse(pts[1], CultureInfo.InvariantCulture);
                                         skin.FrontFace.Polygon.AddItem(new Point2d(x, y));
                                     }
                                 }
@@ -222,7 +221,7 @@ namespace SPTOMXFExport
                                         strings[1] = strings[1].Trim();
                                         if (strings[0] == "Z")
                                         {
-                                            skin.FrontFace.Z = float.Parse(strings[1]);
+                                            skin.FrontFace.Z = float.Parse(strings[1], CultureInfo.InvariantCulture);
                                         }
                                         if (strings[0] == "Indexes")
                                         {
@@ -255,7 +254,7 @@ namespace SPTOMXFExport
                                 str = sr.ReadLine();
                                 str = str.Trim();
                                 // Same rules as the front face, but values go to the back face.
-                                if (str[0] == '(')
+                                if (str.StartsWith("("))
                                 {
                                     str = str.Replace(" ", "");
                                     str = str.Replace("(", "");
@@ -263,8 +262,8 @@ namespace SPTOMXFExport
                                     String[] pts = str.Split(',');
                                     if (pts.Length == 2)
                                     {
-                                        float x = float.Parse(pts[0]);
-                                        float y = float.Parse(pts[1]);
+                                        float x = float.Parse(pts[0], CultureInfo.InvariantCulture);
+                                        float y = float.Parse(pts[1], CultureInfo.InvariantCulture);
                                         skin.BackFace.Polygon.AddItem(new Point2d(x, y));
                                     }
                                 }
@@ -277,7 +276,7 @@ namespace SPTOMXFExport
                                         strings[1] = strings[1].Trim();
                                         if (strings[0] == "Z")
                                         {
-                                            skin.BackFace.Z = float.Parse(strings[1]);
+                                            skin.BackFace.Z = float.Parse(strings[1], CultureInfo.InvariantCulture);
                                         }
                                         if (strings[0] == "Indexes")
                                         {
@@ -317,11 +316,11 @@ namespace SPTOMXFExport
 
                                     if (strings[0] == "width")
                                     {
-                                        ((Opening)door).Width = float.Parse(strings[1]);
+                                        ((Opening)door).Width = float.Parse(strings[1], CultureInfo.InvariantCulture);
                                     }
                                     if (strings[0] == "height")
                                     {
-                                        ((Opening)door).Height = float.Parse(strings[1]);
+                                        ((Opening)door).Height = float.Parse(strings[1], CultureInfo.InvariantCulture);
                                     }
                                     if (strings[0] == "profile")
                                     {
@@ -358,9 +357,9 @@ namespace SPTOMXFExport
                                             String[] pts = strings[1].Split(',');
                                             if (pts.Length == 3)
                                             {
-                                                float x = float.Parse(pts[0]);
-                                                float y = float.Parse(pts[1]);
-                                                float z = float.Parse(pts[2]);
+                                                float x = float.Parse(pts[0], CultureInfo.InvariantCulture);
+                                                float y = float.Parse(pts[1], CultureInfo.InvariantCulture);
+                                                float z = float.Parse(pts[2], CultureInfo.InvariantCulture);
                                                 pos.Origin = new Point3d(x, y, z);
                                             }
                                         }
@@ -394,11 +393,11 @@ namespace SPTOMXFExport
 
                                     if (strings[0] == "width")
                                     {
-                                        ((Opening)window).Width = float.Parse(strings[1]);
+                                        ((Opening)window).Width = float.Parse(strings[1], CultureInfo.InvariantCulture);
                                     }
                                     if (strings[0] == "height")
                                     {
-                                        ((Opening)window).Height = float.Parse(strings[1]);
+                                        ((Opening)window).Height = float.Parse(strings[1], CultureInfo.InvariantCulture);
                                     }
                                     if (strings[0] == "profile")
                                     {
@@ -426,9 +425,9 @@ namespace SPTOMXFExport
                                             String[] pts = strings[1].Split(',');
                                             if (pts.Length == 3)
                                             {
-                                                float x = float.Parse(pts[0]);
-                                                float y = float.Parse(pts[1]);
-                                                float z = float.Parse(pts[2]);
+                                                float x = float.Parse(pts[0], CultureInfo.InvariantCulture);
+                                                float y = float.Parse(pts[1], CultureInfo.InvariantCulture);
+                                                float z = float.Parse(pts[2], CultureInfo.InvariantCulture);
                                                 pos.Origin = new Point3d(x, y, z);
                                             }
                                         }
@@ -444,19 +443,20 @@ namespace SPTOMXFExport
                     }
                 }
             }
-            // The reader is closed only when parsing finishes without an exception.
+            // The input file itself was closed once read, so an exception leaves no file open.
             sr.Close();
 
             // write output using API
             String writeTarget = args[2];
-            // Write errors are not reported, and the dialog closes whether or not the file was
-            // written.
+            // A write error is shown, and the dialog stays open.
             try
             {
                 MiTekEA.MXF.MXFFactory.WriteDocumentToFile(writeTarget, doc, true, true);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("The output file could not be written.\n" + ex.Message, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
 
             this.Close();

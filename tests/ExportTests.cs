@@ -36,13 +36,19 @@ namespace SPTOMXFExport.Tests
 			return xdotool.StandardOutput.ReadLine();
 		}
 
-		// Starts the program in its own folder with the input file and the given arguments, and
-		// presses OK after typing the job and batch names into the dialog.
-		void StartAndPressOK(string input, string arguments)
+		// Starts the program in its own folder with the input file and the given arguments, under
+		// the given locale if there is one, and presses OK after typing the job and batch names
+		// into the dialog.
+		void StartAndPressOK(string input, string arguments, string locale = null)
 		{
 			File.WriteAllText(Path.Combine(folder, "in.txt"), input);
 			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SPTOMXFExport.exe");
-			process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = folder });
+			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = folder };
+			if (locale != null)
+			{
+				start.EnvironmentVariables["LC_ALL"] = locale;
+			}
+			process = Process.Start(start);
 			string window = Xdotool("search --sync --onlyvisible --pid " + process.Id + " --name \"^Export To MXF$\"");
 			Xdotool("windowfocus --sync " + window);
 			Xdotool("type --delay 20 \"Job One\"");
@@ -51,9 +57,9 @@ namespace SPTOMXFExport.Tests
 			Xdotool("key Tab Return");
 		}
 
-		XDocument Export(string input, out string console)
+		XDocument Export(string input, out string console, string locale = null)
 		{
-			StartAndPressOK(input, "in.txt out.mxf");
+			StartAndPressOK(input, "in.txt out.mxf", locale);
 			Assert.True(process.WaitForExit(30000), "the dialog did not close");
 			console = process.StandardOutput.ReadToEnd();
 			return XDocument.Load(Path.Combine(folder, "out.mxf"));
@@ -89,6 +95,21 @@ namespace SPTOMXFExport.Tests
 			int position = int.Parse(Value(doc, "/MXF/Wall/DoorInsert/@Position"));
 			Assert.Equal("2.1", Value(doc, "/MXF/Door[" + (door + 1) + "]/@Height"));
 			Assert.Equal("1", Value(doc, "/MXF/Position[" + (position + 1) + "]/Origin/@X"));
+		}
+
+		[Fact]
+		public void ExportReadsDecimalPointsInACommaLocale()
+		{
+			XDocument doc = Export("BEGIN_ROOF\n(0, 0, 2.5)\nEND_ROOF\n", out _, "de_DE.UTF-8");
+			Assert.Equal("2.5", Value(doc, "/MXF/Building/Roof/Point/@Z"));
+		}
+
+		[Fact]
+		public void ExportShowsAnOutputFileThatCannotBeWrittenAndStaysOpen()
+		{
+			StartAndPressOK("BEGIN_ROOF\n(0, 0, 0)\nEND_ROOF\n", "in.txt missing/out.mxf");
+			Assert.NotNull(Xdotool("search --sync --onlyvisible --pid " + process.Id + " --name \"^ERROR$\""));
+			Assert.False(process.HasExited);
 		}
 
 		[Fact]
