@@ -106,7 +106,7 @@ namespace SPTOMXFExport
                     buildingWall.WallRef = wall;
                     // Every wall gets this type, whatever the input says.
                     buildingWall.WallRef.Type = "External Load Bearing";
-                    Skin skin = (Skin)wall.Skins.CreateItem();
+                    Skin skin = wall.Skins.CreateItem();
 
                     while (str != "END_WALL")
                     {
@@ -316,11 +316,11 @@ namespace SPTOMXFExport
 
                                     if (strings[0] == "width")
                                     {
-                                        ((Opening)door).Width = float.Parse(strings[1], CultureInfo.InvariantCulture);
+                                        door.Width = float.Parse(strings[1], CultureInfo.InvariantCulture);
                                     }
                                     if (strings[0] == "height")
                                     {
-                                        ((Opening)door).Height = float.Parse(strings[1], CultureInfo.InvariantCulture);
+                                        door.Height = float.Parse(strings[1], CultureInfo.InvariantCulture);
                                     }
                                     if (strings[0] == "profile")
                                     {
@@ -329,7 +329,7 @@ namespace SPTOMXFExport
                                         // while other exception types propagate.
                                         try
                                         {
-                                            ((Opening)door).Profile = Utilities.StringToProfile(strings[1]);
+                                            door.Profile = Utilities.StringToProfile(strings[1]);
                                         }
                                         catch(MXFException ex)
                                         {
@@ -393,17 +393,17 @@ namespace SPTOMXFExport
 
                                     if (strings[0] == "width")
                                     {
-                                        ((Opening)window).Width = float.Parse(strings[1], CultureInfo.InvariantCulture);
+                                        window.Width = float.Parse(strings[1], CultureInfo.InvariantCulture);
                                     }
                                     if (strings[0] == "height")
                                     {
-                                        ((Opening)window).Height = float.Parse(strings[1], CultureInfo.InvariantCulture);
+                                        window.Height = float.Parse(strings[1], CultureInfo.InvariantCulture);
                                     }
                                     if (strings[0] == "profile")
                                     {
                                         try
                                         {
-                                            ((Opening)window).Profile = Utilities.StringToProfile(strings[1]);
+                                            window.Profile = Utilities.StringToProfile(strings[1]);
                                         }
                                         catch (MXFException ex)
                                         {
