@@ -447,11 +447,10 @@ namespace SPTOMXFExport
             sr.Close();
 
             // write output using API
-            String writeTarget = args[2];
             // A write error is shown, and the dialog stays open.
             try
             {
-                MiTekEA.MXF.MXFFactory.WriteDocumentToFile(writeTarget, doc, true, true);
+                MiTekEA.MXF.MXFFactory.WriteDocumentToFile(args[2], doc, true, true);
             }
             catch (Exception ex)
             {
